@@ -1,8 +1,8 @@
-// Stand-in for Vintage Story, which no registry serves: what the mod calls of VintagestoryAPI.dll, with
-// the real names, and GameClient, a plain game client that records each 2D draw of a frame.
+// Stand-in for Vintage Story (no registry serves it): what the mod calls of its API, and a plain client.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using Vintagestory.API.Client;
 using Vintagestory.API.Common;
@@ -114,6 +114,7 @@ namespace Vintagestory.API.Client
 
     public class LoadedTexture(ICoreClientAPI capi, int textureId, int width, int height) : IDisposable
     {
+        protected ICoreClientAPI capi = capi;
         public int TextureId = textureId, Width = width, Height = height;
 
         public void Dispose() => TextureId = 0;
@@ -145,8 +146,7 @@ namespace Vintagestory.API.Client
 
     public static class MatrixToolsd
     {
-        /// <summary>Window coordinates of a world point through column-major view and projection
-        /// matrices: y from the bottom, Z the clip-space depth (negative behind the camera).</summary>
+        /// <summary>Y counts from the bottom; Z is negative behind the camera.</summary>
         public static Vec3d Project(Vec3d pos, double[] projection, double[] view, int viewportWidth, int viewportHeight)
         {
             double[] clip = Mul(projection, Mul(view, new[] { pos.X, pos.Y, pos.Z, 1 }));
@@ -164,27 +164,21 @@ namespace Vintagestory.API.Client
         }
     }
 
-    /// <summary>One Render2DTexture call: the texture's text and where it was drawn.</summary>
-    public record Draw(string Text, float Left, float Top, float Width, float Height);
-
     public class GameClient : ICoreClientAPI, IRenderAPI
     {
         private static readonly Block Air = new();
         private readonly Dictionary<(int, int, int), Block> _blocks = new();
-        private readonly Dictionary<int, string> _textureTexts = new();
+        private readonly List<string> _textureTexts = new();
         private readonly List<(IRenderer, EnumRenderStage)> _renderers = new();
         private readonly List<Action<float>> _tickListeners = new();
-        private readonly Dictionary<string, (GlKeys, bool, bool, bool)> _hotkeys = new();
+        private readonly Dictionary<string, (GlKeys, bool)> _hotkeys = new();
         private readonly Dictionary<string, ActionConsumable<KeyCombination>> _handlers = new();
 
-        public int SeaLevel { get; set; } = 110;
-        public int MapSizeY { get; set; } = 256;
+        public int SeaLevel = 110, MapSizeY = 256;
         public int FrameWidth => 1280;
         public int FrameHeight => 720;
-        public string ModConfigFolder { get; set; } = "ModConfig";
         public EntityPlayer Entity { get; } = new();
-        public List<Draw> Draws { get; } = new();
-        public List<string> Errors { get; } = new();
+        public readonly List<(string Text, float Left, float Top, float Width, float Height)> Draws = new();
         public GameClient World => this;
         public GameClient Player => this;
         public GameClient BlockAccessor => this;
@@ -207,20 +201,16 @@ namespace Vintagestory.API.Client
         public LoadedTexture GenTextTexture(string text, CairoFont font, TextBackground background)
         {
             double size = font.UnscaledFontsize, padding = 2 * background.Padding;
-            _textureTexts[_textureTexts.Count + 1] = text;
+            _textureTexts.Add(text);
             return new LoadedTexture(this, _textureTexts.Count, (int)(text.Length * size * 0.6 + padding), (int)(size * 1.2 + padding));
         }
 
         public void Render2DTexture(int textureid, float posX, float posY, float width, float height, float z = 50, Vec4f color = null)
         {
-            Draws.Add(new Draw(_textureTexts[textureid], posX, posY, width, height));
+            Draws.Add((_textureTexts[textureid - 1], posX, posY, width, height));
         }
 
-        public void Error(string format, params object[] args)
-        {
-            Errors.Add(string.Format(format, args));
-            Console.WriteLine("Error: " + Errors[^1]);
-        }
+        public void Error(string format, params object[] args) => Console.WriteLine("Error: " + string.Format(format, args));
 
         public void RegisterRenderer(IRenderer renderer, EnumRenderStage renderStage, string profilingName = null) => _renderers.Add((renderer, renderStage));
 
@@ -232,38 +222,33 @@ namespace Vintagestory.API.Client
 
         public void RegisterHotKey(string hotkeyCode, string name, GlKeys key, HotkeyType type, bool altPressed = false, bool ctrlPressed = false, bool shiftPressed = false)
         {
-            _hotkeys[hotkeyCode] = (key, altPressed, ctrlPressed, shiftPressed);
+            _hotkeys[hotkeyCode] = (key, ctrlPressed && !altPressed && !shiftPressed);
         }
 
         public void SetHotKeyHandler(string hotkeyCode, ActionConsumable<KeyCombination> handler) => _handlers[hotkeyCode] = handler;
 
         public T LoadModConfig<T>(string jsonfilename)
         {
-            string path = Path.Combine(ModConfigFolder, jsonfilename);
+            string path = Path.Combine("ModConfig", jsonfilename);
             return File.Exists(path) ? JsonSerializer.Deserialize<T>(File.ReadAllText(path)) : default;
         }
 
         public void StoreModConfig<T>(T jsonSerializeableData, string filename)
         {
-            Directory.CreateDirectory(ModConfigFolder);
-            File.WriteAllText(Path.Combine(ModConfigFolder, filename), JsonSerializer.Serialize(jsonSerializeableData));
+            Directory.CreateDirectory("ModConfig");
+            File.WriteAllText(Path.Combine("ModConfig", filename), JsonSerializer.Serialize(jsonSerializeableData));
         }
 
-        /// <summary>Runs the handler of each hotkey bound to this key combination.</summary>
-        public void PressKey(GlKeys key, bool alt, bool ctrl, bool shift)
+        public void PressCtrlKey(GlKeys key)
         {
-            foreach (var (code, binding) in _hotkeys)
+            foreach (string code in _hotkeys.Keys.Where(code => _hotkeys[code] == (key, true)))
             {
-                if (binding == (key, alt, ctrl, shift) && _handlers.TryGetValue(code, out var handler))
-                {
-                    handler(new KeyCombination());
-                }
+                _handlers[code](new KeyCombination());
             }
         }
 
         public void Tick() => _tickListeners.ForEach(listener => listener(1f));
 
-        /// <summary>Renders one frame: forgets the last frame's draws and runs each renderer.</summary>
         public void RenderFrame()
         {
             Draws.Clear();

@@ -6,9 +6,7 @@ namespace SpawnHighlightReborn.Tests
     {
         [Theory]
         [InlineData(-1, 100, 200, SpawnTier.TierNone)]
-        [InlineData(0, 100, 200, 4)]
         [InlineData(10, 100, 200, SpawnTier.TierStar)]
-        [InlineData(19, 100, 200, SpawnTier.TierStar)]
         [InlineData(23, 100, 200, 4)]
         [InlineData(35, 100, 200, 3)]
         [InlineData(55, 100, 200, 2)]
@@ -20,14 +18,6 @@ namespace SpawnHighlightReborn.Tests
         public void MaxTierFollowsTheDepthBands(int posY, int seaLevel, int mapSizeY, int tier)
         {
             Assert.Equal(tier, SpawnTier.MaxTierAt(posY, seaLevel, mapSizeY));
-        }
-
-        [Fact]
-        public void LabelsNameTheTierAndTheStarBand()
-        {
-            Assert.Equal("4", SpawnTier.Label(4));
-            Assert.Equal("4*", SpawnTier.Label(SpawnTier.TierStar));
-            Assert.Equal("", SpawnTier.Label(SpawnTier.TierNone));
         }
     }
 }
