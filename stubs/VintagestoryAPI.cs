@@ -192,7 +192,7 @@ namespace Vintagestory.API.Client
         public double[] PerspectiveViewMat => new[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, -Entity.CameraPos.X, -Entity.CameraPos.Y, -Entity.CameraPos.Z, 1 };
 
         /// <summary>90 degrees of vertical view, near plane 0.1, far plane 1000.</summary>
-        public double[] PerspectiveProjectionMat => new[] { 720 / 1280d, 0, 0, 0, 0, 1, 0, 0, 0, 0, -1000.1 / 999.9, -1, 0, 0, -200 / 999.9, 0 };
+        public double[] PerspectiveProjectionMat => new[] { (double)FrameHeight / FrameWidth, 0, 0, 0, 0, 1, 0, 0, 0, 0, -1000.1 / 999.9, -1, 0, 0, -200 / 999.9, 0 };
 
         public void SetBlock(int x, int y, int z, Block block) => _blocks[(x, y, z)] = block;
 
