@@ -168,7 +168,7 @@ namespace SpawnHighlightReborn
                 case 2: return new double[] { 1.0, 0.60, 0.15, 1.0 };  // orange
                 case 3: return new double[] { 1.0, 0.35, 0.20, 1.0 };  // red-orange
                 case 4: return new double[] { 1.0, 0.20, 0.30, 1.0 };  // red
-                case 5: return new double[] { 0.75, 0.45, 1.0, 1.0 };  // spawn star — purple
+                case SpawnTier.TierStar: return new double[] { 0.75, 0.45, 1.0, 1.0 };  // spawn star — purple
                 default: return new double[] { 1.0, 1.0, 1.0, 1.0 };   // white
             }
         }
