@@ -116,9 +116,8 @@ namespace SpawnHighlightReborn
                 // point-blank range or vanish far away. Render2DTexture takes the top-left
                 // corner, hence the half offsets to center on MatrixToolsd.Project's point
                 // (its Y is flipped to screen space, 0 at the top).
-                double targetH = GameMath.Clamp(190d / Math.Max(dist, 1d), 11d, 30d);
-                double labelH = targetH;
-                double labelW = tex.Width * (targetH / tex.Height);
+                double labelH = GameMath.Clamp(190d / Math.Max(dist, 1d), 11d, 30d);
+                double labelW = tex.Width * (labelH / tex.Height);
 
                 double left = screen.X - labelW / 2d;
                 double top = frameH - screen.Y - labelH / 2d;
